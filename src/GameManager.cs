@@ -466,6 +466,7 @@ public class GameManager : MonoBehaviour
             if (birdController == null)
             {
                 birdController = bird.GetComponent<BirdController>();
+                addColorEgg();
             }
             else
             {
@@ -479,6 +480,11 @@ public class GameManager : MonoBehaviour
                     {
                         birdController.isfullEgg = true;
                     }
+                }
+                // A bird that died, shot or flown off, comes back with the next color.
+                if (birdController.state == BirdController.DIE && !birdController.isfullEgg)
+                {
+                    addColorEgg();
                 }
             }
         }
@@ -769,7 +775,7 @@ public class GameManager : MonoBehaviour
     {
         popupGameover.SetActive(true);
         popupGameover.GetComponent<PopupGameover>().setScore(scoreAnimation.getScore(), level);
-        StaticInterop.showAds();
+        showUnityAds("");
 
     }
 
@@ -810,7 +816,7 @@ public class GameManager : MonoBehaviour
         popupWin.SetActive(true);
         popupWin.GetComponent<PopupGameover>().setScore(scoreAnimation.getScore(), level);
         popupWin.GetComponent<PopupGameover>().setStar(star);
-        StaticInterop.showAds();
+        showUnityAds("");
     }
 
     public void onClickPause()
