@@ -8,6 +8,8 @@ namespace UnityEngine
     {
         protected string className;
 
+        protected AndroidJavaObject() { }
+
         public AndroidJavaObject(string className, params object[] args)
         {
             this.className = className;
@@ -21,21 +23,24 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args)
         {
             Call(methodName, args);
-            return (T)(object)new AndroidJavaObject(className + "." + methodName + "()");
+            return (T)(object)new AndroidJavaObject { className = className + "." + methodName + "()" };
         }
 
         public T CallStatic<T>(string methodName, params object[] args) => Call<T>(methodName, args);
 
         // A string field gives its qualified name; an object field a new stand-in object.
         public T GetStatic<T>(string fieldName) =>
-            typeof(T) == typeof(string) ? (T)(object)(className + "." + fieldName) : (T)(object)new AndroidJavaObject(className + "." + fieldName);
+            typeof(T) == typeof(string) ? (T)(object)(className + "." + fieldName) : (T)(object)new AndroidJavaObject { className = className + "." + fieldName };
 
         public override string ToString() => className;
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className)
+        {
+            this.className = className;
+        }
     }
 
     public class LocalUser
