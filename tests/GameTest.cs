@@ -51,6 +51,14 @@ public abstract class GameTest : IDisposable
         return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).GetComponent<EggController>()).Where(e => e != null).ToList();
     }
 
+    protected static void paint(Func<EggController, int> colour)
+    {
+        foreach (EggController e in eggs("EggLayer"))
+        {
+            e.color = colour(e);
+        }
+    }
+
     protected static void load(string scene, int gameMode, int level = 1)
     {
         PlayerPrefs.SetInt("gameMode", gameMode);

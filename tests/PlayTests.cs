@@ -33,10 +33,7 @@ public class PlayTests : GameTest
     public void MatchingEggsPopAndHangingEggsFallWithBonus()
     {
         load("GamePlay", 1, 1);
-        foreach (EggController e in eggs("EggLayer"))
-        {
-            e.color = e.j == 2 && (e.i == 3 || e.i == 4) ? 0 : 2;
-        }
+        paint(e => e.j == 2 && (e.i == 3 || e.i == 4) ? 0 : 2);
         shoot(360, 1000, 1);
         EggController hanging = eggs("EggLayer").Single(e => e.j == 3);
         Assert.Equal(3, hanging.i);
@@ -54,10 +51,7 @@ public class PlayTests : GameTest
     public void ClearingTheGridWinsStarsUnlocksAndShowsAd()
     {
         load("GamePlay", 1, 1);
-        foreach (EggController e in eggs("EggLayer"))
-        {
-            e.color = 0;
-        }
+        paint(e => 0);
         shoot(360, 1000, 0);
         Assert.True(shown("popupWin"));
         Assert.Equal("240", text("txtScore"));
@@ -79,10 +73,7 @@ public class PlayTests : GameTest
     public void GaugeLowersGridAndTooLowEndsTheGame()
     {
         load("GamePlay", 1, 36);
-        foreach (EggController e in eggs("EggLayer"))
-        {
-            e.color = 7;
-        }
+        paint(e => 7);
         shoot(360, 1000, 0);
         Assert.Equal(0.2f, script<Image>("gauge").fillAmount, 3);
         for (int shot = 1; shot < 4; shot++)
