@@ -61,6 +61,8 @@ public class MenuTests : GameTest
         run("click Shopmanager OnclickExit", "click MenuManager onClickPuzzle");
         Assert.Equal("levelSelect", Engine.sceneName);
         Assert.Equal(1, PlayerPrefs.GetInt("gameMode"));
+        run("click LevelManager OnClickExit");
+        Assert.Equal("Menu", Engine.sceneName);
     }
 
     [Fact]
