@@ -184,13 +184,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 size = new Vector2(1f, 1f);
-
-        internal bool overlaps(Collider2D o)
-        {
-            Vector3 a = transform.position, b = o.transform.position, sa = transform.lossyScale, sb = o.transform.lossyScale;
-            return Math.Abs(a.x - b.x) * 2 < Math.Abs(size.x * sa.x) + Math.Abs(o.size.x * sb.x)
-                && Math.Abs(a.y - b.y) * 2 < Math.Abs(size.y * sa.y) + Math.Abs(o.size.y * sb.y);
-        }
     }
 
     // No clips run: the state and parameters are only remembered.
@@ -369,10 +362,15 @@ namespace UnityEngine
         static void triggers()
         {
             List<Collider2D> colliders = active().SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            // Each box once a frame: its centre and its size in world units.
+            List<(Vector3 at, Vector3 size)> boxes = colliders.Select(c => (c.transform.position, Vector3.Scale(c.size, c.transform.lossyScale))).ToList();
+            bool overlap(int i, int j) =>
+                Math.Abs(boxes[i].at.x - boxes[j].at.x) * 2 < Math.Abs(boxes[i].size.x) + Math.Abs(boxes[j].size.x)
+                && Math.Abs(boxes[i].at.y - boxes[j].at.y) * 2 < Math.Abs(boxes[i].size.y) + Math.Abs(boxes[j].size.y);
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
-                    if (colliders[i].overlaps(colliders[j]))
+                    if (overlap(i, j))
                         now.Add(colliders[i].id < colliders[j].id ? (colliders[i], colliders[j]) : (colliders[j], colliders[i]));
             foreach (var (a, b) in now.Where(p => !touching.Contains(p)).ToList())
             {
