@@ -888,8 +888,9 @@ public class GameManager : MonoBehaviour
     void OnApplicationPause(bool pauseStatus)
     {
 
-        // Leaving the app in the middle of a game pauses it and shows the pause popup.
-        if (!isGameOver && !isWin)
+        // Leaving the app in the middle of a game pauses it and shows the pause popup; coming back
+        // (pauseStatus false) leaves the popup for the player to close.
+        if (pauseStatus && !isGameOver && !isWin)
         {
             isPause = true;
             popupPause.SetActive(true);
@@ -923,6 +924,7 @@ public class GameManager : MonoBehaviour
         Texture2D screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
         screenTexture.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0); screenTexture.Apply();
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
         string destination = Path.Combine(Application.persistentDataPath,
                                 System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
         File.WriteAllBytes(destination, dataToSave);

@@ -98,8 +98,11 @@ public class GunController : MonoBehaviour {
 			object_pos = cannon.transform.position;
 			// Atan2 gives 90 degrees for straight up. Subtracting 90 makes 0 point up, and the
 			// result is clamped to ±55. For example, a pointer at 120 degrees gives 30, and one at
-			// 170 degrees gives 55.
+			// 170 degrees gives 55. Below the left side, -170 is taken as 190, so it gives 55 too.
 			angle =  Mathf.Atan2(mouse_pos.y - object_pos.y, mouse_pos.x - object_pos.x) * Mathf.Rad2Deg;
+			if(angle < -90){
+				angle += 360;
+			}
 			if(angle-90 > 55){
 				angle = 55;
 			}else if(angle - 90 < - 55){

@@ -539,7 +539,7 @@ public class Shopmanager : MonoBehaviour
             {
                 var options = new ShowOptions { resultCallback = HandleShowResult };
                 Advertisement.Show("rewardedVideo", options);
-                // This is set after Show returns. The result callback resets it on Finished.
+                // This is set after Show returns. The result callback resets it, whatever the result.
                 videoShowed = true;
             }
             else
@@ -554,6 +554,7 @@ public class Shopmanager : MonoBehaviour
     }
     private void HandleShowResult(ShowResult result)
     {
+        videoShowed = false;
         switch (result)
         {
             case UnityEngine.Advertisements.ShowResult.Finished:
@@ -564,7 +565,6 @@ public class Shopmanager : MonoBehaviour
                     numStar = numStar + 3;
                     PlayerPrefs.SetInt("watchVideoStar", PlayerPrefs.GetInt("watchVideoStar", 0) + 3);
                     txtNumStar.text = numStar + "";
-                    videoShowed = false;
                     break;
                 }
             case UnityEngine.Advertisements.ShowResult.Skipped:

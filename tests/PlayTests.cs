@@ -15,6 +15,8 @@ public class PlayTests : GameTest
 
         run("press 0 100");
         Assert.Equal(55, script<GunController>("gun").angle);
+        run("drag 0 60");
+        Assert.Equal(55, script<GunController>("gun").angle);
         run("drag 720 300");
         Assert.Equal(-55, script<GunController>("gun").angle);
         EggController egg = script<GunController>("gun").getEggOnCannon().GetComponent<EggController>();
@@ -102,6 +104,8 @@ public class PlayTests : GameTest
     public void PauseStopsShotsUntilResumed()
     {
         load("GamePlay", 1, 1);
+        Engine.applicationPause(false);
+        Assert.False(shown("popupPause"));
         run("click GameManager onClickPause", "press 360 1000", "release 360 1000");
         Assert.True(shown("popupPause"));
         Assert.Equal(0, script<Image>("gauge").fillAmount);

@@ -61,13 +61,17 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void SkippedVideoGivesNothing()
+    public void SkippedVideoGivesNothingButAnotherMayBeWatched()
     {
         Advertisement.result = ShowResult.Skipped;
         run("click MenuManager onClickShop", "click Shopmanager ShowRewardedAd", "wait 0.1");
         Assert.Contains("You must watch full video to get coin.", output.ToString());
         Assert.Equal("0", text("txtNumStar"));
         Assert.Equal("3 Free", text("textTime"));
+
+        Advertisement.result = ShowResult.Finished;
+        run("click Shopmanager ShowRewardedAd", "wait 0.1");
+        Assert.Equal("3", text("txtNumStar"));
     }
 
     [Fact]

@@ -390,7 +390,7 @@ namespace UnityEngine
                 c.gameObject.components.Remove(c);
                 return;
             }
-            GameObject g = (GameObject)obj;
+            if (obj is not GameObject g) return;
             foreach (Component comp in g.components) comp.destroyed = true;
             foreach (Transform child in g.transform.children.ToList()) kill(child.gameObject);
             if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
