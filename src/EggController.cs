@@ -159,9 +159,9 @@ public class EggController : MonoBehaviour {
 		int diviY = (int)(startPosJ-y)/85;
 		Debug.Log ("divY = " + diviY);
 		Debug.Log ("startPosJ- currentY = "+ (startPosJ-y)%85);
-		// In mode 2 the grid scrolls, so y can lie above startPosJ and the remainder can be
+		// In endless mode the grid scrolls, so y can lie above startPosJ and the remainder can be
 		// negative. Rounding therefore uses its magnitude and moves toward the side the egg is on.
-		if (GameManager.getInstance().gameMode == 2) {
+		if (GameManager.getInstance().gameMode == GameManager.MODE_ENDLESS) {
 			if (Mathf.Abs((startPosJ - y) % 85) >= 40) {
 				if (startPosJ < y)
 					diviY--;

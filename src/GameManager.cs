@@ -109,12 +109,12 @@ public class GameManager : MonoBehaviour
             maxRangeStyle = 6;
         }
 
-        // Endless mode forces levelMode to 1 but keeps maxRangeStyle from the stored setting,
+        // Endless mode forces levelMode to LEVEL_EASY but keeps maxRangeStyle from the stored setting,
         // since that value was already chosen above.
-        gameMode = PlayerPrefs.GetInt("gameMode", 2);
+        gameMode = PlayerPrefs.GetInt("gameMode", MODE_ENDLESS);
         if (gameMode == MODE_ENDLESS)
         {
-            levelMode = 1;
+            levelMode = LEVEL_EASY;
             initEndLessEgg();
             level = 0;
         }
@@ -239,7 +239,7 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts rows from the topmost to the lowest attached egg, and only state 4 eggs count. With
+    /// Counts rows from the topmost to the lowest attached egg, and only STOP eggs count. With
     /// no such eggs it returns -199997, which stays below every warning threshold.
     /// </summary>
     public int getLineEgg()
@@ -249,7 +249,7 @@ public class GameManager : MonoBehaviour
         foreach (GameObject g in eggList)
         {
             var eggController = g.GetComponent<EggController>();
-            if (eggController.getState() == 4)
+            if (eggController.getState() == EggController.STOP)
             {
                 if (eggController.j > max)
                 {
@@ -290,7 +290,7 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Creates the first waiting egg in state 1, then a short delay later moves it to the cannon.
+    /// Creates the first waiting egg as ON_HAND, then a short delay later moves it to the cannon.
     /// That delay lets the newly made egg initialise first.
     /// </summary>
     void initPreEgg()
@@ -300,7 +300,7 @@ public class GameManager : MonoBehaviour
         egg.GetComponent<EggController>().setStyleEgg(allEggSprite, styleEgg, maxRangeStyle);
         egg.transform.parent = EggLayerBorn.transform;
         egg.GetComponent<EggController>().setStartPosition();
-        egg.GetComponent<EggController>().setState(1);
+        egg.GetComponent<EggController>().setState(EggController.ON_HAND);
         eggList.Add(egg);
 
         Invoke("UpdateEgg", 0.1f);
@@ -494,7 +494,7 @@ public class GameManager : MonoBehaviour
     {
         foreach (GameObject g in eggList)
         {
-            if (g.GetComponent<EggController>().i == i && g.GetComponent<EggController>().j == j && g.GetComponent<EggController>().getState() == 4)
+            if (g.GetComponent<EggController>().i == i && g.GetComponent<EggController>().j == j && g.GetComponent<EggController>().getState() == EggController.STOP)
             {
                 return true;
             }
@@ -524,10 +524,10 @@ public class GameManager : MonoBehaviour
             foreach (GameObject g in eggList)
             {
                 // Colors are compared before the state check, so egg2 itself must already be in
-                // state 4 for its neighbours to be found.
+                // STOP for its neighbours to be found.
                 if (egg2.GetComponent<EggController>().color == g.GetComponent<EggController>().color)
                 {
-                    if (g.GetComponent<EggController>().getState() == 4)
+                    if (g.GetComponent<EggController>().getState() == EggController.STOP)
                     {
                         if (egg2.GetComponent<EggController>().j == g.GetComponent<EggController>().j && Mathf.Abs(egg2.GetComponent<EggController>().i - g.GetComponent<EggController>().i) == 1)
                         {
@@ -593,8 +593,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Marks every state 4 egg that cannot reach the anchor row currentMinJ through neighbours as
-    /// state 6; DestroyEgg removes those later. Here egg color is ignored.
+    /// Marks every STOP egg that cannot reach the anchor row currentMinJ through neighbours as
+    /// FALLDOWN; DestroyEgg removes those later. Here egg color is ignored.
     /// </summary>
     public void removeFreeEgg()
     {
@@ -604,7 +604,7 @@ public class GameManager : MonoBehaviour
         foreach (GameObject g in eggList)
         {
             if (g.GetComponent<EggController>().j == currentMinJ)
-                if (g.GetComponent<EggController>().getState() == 4)
+                if (g.GetComponent<EggController>().getState() == EggController.STOP)
                 {
                     needVist.Add(g);
                     linkList.Add(g);
@@ -618,7 +618,7 @@ public class GameManager : MonoBehaviour
             //check the nabe;
             foreach (GameObject g in eggList)
             {
-                if (egg2.GetComponent<EggController>().getState() == 4)
+                if (egg2.GetComponent<EggController>().getState() == EggController.STOP)
                     if (egg2.GetComponent<EggController>().j == g.GetComponent<EggController>().j && Mathf.Abs(egg2.GetComponent<EggController>().i - g.GetComponent<EggController>().i) == 1)
                     {
                         if (!contain(needVist, g) && !contain(visited, g))
@@ -665,8 +665,8 @@ public class GameManager : MonoBehaviour
             GameObject g = eggList[i];
             if (!linkList.Contains(g))
             {
-                if (g.GetComponent<EggController>().getState() == 4)
-                    g.GetComponent<EggController>().setState(6);
+                if (g.GetComponent<EggController>().getState() == EggController.STOP)
+                    g.GetComponent<EggController>().setState(EggController.FALLDOWN);
 
             }
         }
@@ -689,7 +689,7 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes every state 7 egg with a falling effect and a bonus score. i-- undoes the shift of
+    /// Removes every DESTROY egg with a falling effect and a bonus score. i-- undoes the shift of
     /// the list caused by Remove, so no egg is skipped.
     /// </summary>
     void DestroyEgg()
@@ -697,7 +697,7 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < eggList.Count; i++)
         {
             GameObject egg = eggList[i];
-            if (egg.GetComponent<EggController>().getState() == 7)
+            if (egg.GetComponent<EggController>().getState() == EggController.DESTROY)
             {
                 i--;
 
@@ -714,14 +714,14 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the first waiting egg (state 1) to the cannon and creates its replacement. The new egg
+    /// Moves the first waiting egg (ON_HAND) to the cannon and creates its replacement. The new egg
     /// has no state set here, unlike in initPreEgg.
     /// </summary>
     void UpdateEgg()
     {
         foreach (GameObject g in eggList)
         {
-            if (g.GetComponent<EggController>().getState() == 1)
+            if (g.GetComponent<EggController>().getState() == EggController.ON_HAND)
             {
                 g.GetComponent<EggController>().moveToCannon();
                 gun.GetComponent<GunController>().setEggOnCannon(g);
@@ -783,7 +783,7 @@ public class GameManager : MonoBehaviour
     {
         foreach (GameObject g in eggList)
         {
-            if (g.GetComponent<EggController>().getState() == 4)
+            if (g.GetComponent<EggController>().getState() == EggController.STOP)
             {
                 return false;
             }

@@ -10,9 +10,9 @@ public class GridController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (GameManager.getInstance () != null) {
-			// Only mode 2 scrolls, and it pauses while isWarning is set. With more lines the
+			// Only endless mode scrolls, and it pauses while isWarning is set. With more lines the
 			// descent gets slower.
-			if (GameManager.getInstance ().gameMode == 2 && !GameManager.getInstance ().isWarning) {
+			if (GameManager.getInstance ().gameMode == GameManager.MODE_ENDLESS && !GameManager.getInstance ().isWarning) {
 				int lineEgg = GameManager.getInstance ().getLineEgg ();
 				if (lineEgg < 7) {
 					transform.Translate (new Vector3 (0, -0.25f, 0) * Time.deltaTime);

@@ -97,7 +97,7 @@ public class MenuManager : MonoBehaviour
         popUpMode.SetActive(true);
         btnEndless.SetActive(false);
         btnPuzzle.SetActive(false);
-        playMode = 2;
+        playMode = GameManager.MODE_ENDLESS;
     }
     public void onClickPuzzle()
     {
@@ -105,9 +105,8 @@ public class MenuManager : MonoBehaviour
         {
             audioButton.Play();
         }
-        // gameMode 1 stands for puzzle play, which goes through level selection instead of
-        // straight to a game scene.
-        PlayerPrefs.SetInt("gameMode", 1);
+        // Puzzle play goes through level selection instead of straight to a game scene.
+        PlayerPrefs.SetInt("gameMode", GameManager.MODE_PUZZULE);
         SceneManager.LoadScene("levelSelect");
     }
     public void onClickShop()
@@ -132,10 +131,10 @@ public class MenuManager : MonoBehaviour
         {
             audioButton.Play();
         }
-        // Every Endless difficulty stores gameMode 2, and only levelMode differs: 1 easy, 2
-        // normal, 3 hard. The game scene reads these keys after the load.
-        PlayerPrefs.SetInt("gameMode", 2);
-        PlayerPrefs.SetInt("levelMode", 1);
+        // Every Endless difficulty stores MODE_ENDLESS, and only levelMode differs. The game
+        // scene reads these keys after the load.
+        PlayerPrefs.SetInt("gameMode", GameManager.MODE_ENDLESS);
+        PlayerPrefs.SetInt("levelMode", GameManager.LEVEL_EASY);
         SceneManager.LoadScene("GamePlayEnless");
     }
     public void onClickNormal()
@@ -144,8 +143,8 @@ public class MenuManager : MonoBehaviour
         {
             audioButton.Play();
         }
-        PlayerPrefs.SetInt("gameMode", 2);
-        PlayerPrefs.SetInt("levelMode", 2);
+        PlayerPrefs.SetInt("gameMode", GameManager.MODE_ENDLESS);
+        PlayerPrefs.SetInt("levelMode", GameManager.LEVEL_NORMAL);
         SceneManager.LoadScene("GamePlayEnless");
     }
     public void onClickHard()
@@ -154,8 +153,8 @@ public class MenuManager : MonoBehaviour
         {
             audioButton.Play();
         }
-        PlayerPrefs.SetInt("gameMode", 2);
-        PlayerPrefs.SetInt("levelMode", 3);
+        PlayerPrefs.SetInt("gameMode", GameManager.MODE_ENDLESS);
+        PlayerPrefs.SetInt("levelMode", GameManager.LEVEL_HARD);
         SceneManager.LoadScene("GamePlayEnless");
     }
     public void onClickBack()

@@ -261,7 +261,7 @@ public class Shopmanager : MonoBehaviour
         currentPage++;
         // There are only two pages, so moving forward from the egg page wraps back to the dino
         // page.
-        if (currentPage > 1)
+        if (currentPage > PAGE_EGG)
         {
             currentPage = PAGE_DINO;
         }

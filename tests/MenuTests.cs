@@ -60,7 +60,7 @@ public class MenuTests : GameTest
         Assert.Equal("Shop", Engine.sceneName);
         run("click Shopmanager OnclickExit", "click MenuManager onClickPuzzle");
         Assert.Equal("levelSelect", Engine.sceneName);
-        Assert.Equal(1, PlayerPrefs.GetInt("gameMode"));
+        Assert.Equal(GameManager.MODE_PUZZULE, PlayerPrefs.GetInt("gameMode"));
         run("click LevelManager OnClickExit");
         Assert.Equal("Menu", Engine.sceneName);
     }

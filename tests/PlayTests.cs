@@ -9,7 +9,7 @@ public class PlayTests : GameTest
     [Fact]
     public void PuzzleLevelIsLaidOutAndShotAimsBouncesAndSticks()
     {
-        load("GamePlay", 1, 1);
+        load("GamePlay", GameManager.MODE_PUZZULE, 1);
         Assert.Equal(23, eggs("EggLayer").Count);
         Assert.Contains(eggs("EggLayer"), e => e.j == 2 && e.transform.localPosition.y == 239);
 
@@ -34,7 +34,7 @@ public class PlayTests : GameTest
     [Fact]
     public void MatchingEggsPopAndHangingEggsFallWithBonus()
     {
-        load("GamePlay", 1, 1);
+        load("GamePlay", GameManager.MODE_PUZZULE, 1);
         paint(e => e.j == 2 && (e.i == 3 || e.i == 4) ? 0 : 2);
         shoot(360, 1000, 1);
         EggController hanging = eggs("EggLayer").Single(e => e.j == 3);
@@ -52,7 +52,7 @@ public class PlayTests : GameTest
     [Fact]
     public void ClearingTheGridWinsStarsUnlocksAndShowsAd()
     {
-        load("GamePlay", 1, 1);
+        load("GamePlay", GameManager.MODE_PUZZULE, 1);
         paint(e => 0);
         shoot(360, 1000, 0);
         Assert.True(shown("popupWin"));
@@ -74,7 +74,7 @@ public class PlayTests : GameTest
     [Fact]
     public void GaugeLowersGridAndTooLowEndsTheGame()
     {
-        load("GamePlay", 1, 36);
+        load("GamePlay", GameManager.MODE_PUZZULE, 36);
         paint(e => 7);
         shoot(360, 1000, 0);
         Assert.Equal(0.2f, script<Image>("gauge").fillAmount, 3);
@@ -103,7 +103,7 @@ public class PlayTests : GameTest
     [Fact]
     public void PauseStopsShotsUntilResumed()
     {
-        load("GamePlay", 1, 1);
+        load("GamePlay", GameManager.MODE_PUZZULE, 1);
         Engine.applicationPause(false);
         Assert.False(shown("popupPause"));
         run("click GameManager onClickPause", "press 360 1000", "release 360 1000");
@@ -143,7 +143,7 @@ public class PlayTests : GameTest
     [Fact]
     public void ShareSavesScreenAndHandsItToThePhone()
     {
-        load("GamePlay", 1, 1);
+        load("GamePlay", GameManager.MODE_PUZZULE, 1);
         run("click GameManager OnClickShare");
         string png = Directory.GetFiles(Application.persistentDataPath, "*.png").Single();
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(png).Take(4));

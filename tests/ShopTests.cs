@@ -39,7 +39,7 @@ public class ShopTests : GameTest
         Assert.Equal("0", text("txtNumStar"));
         Assert.True(find("egg2").GetComponent<itemShopObject>().isUse);
 
-        load("GamePlay", 1, 1);
+        load("GamePlay", GameManager.MODE_PUZZULE, 1);
         Assert.All(eggs("EggLayer"), e => Assert.InRange(int.Parse(e.GetComponent<UnityEngine.UI.Image>().sprite.name.Substring(6)), 24, 31));
         Assert.Equal("dinosaurAnimaiton3", script<Animator>("dinosaur").state);
         Assert.True(shown("pivot3") && !shown("pivot1"));
