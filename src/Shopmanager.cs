@@ -492,13 +492,13 @@ public class Shopmanager : MonoBehaviour
 
         // Both times are file-time ticks, where 1 tick is 100 ns. A missing "lastTime" key reads
         // as 0, so the first check always finds the cooldown over.
-        long lastime = DateTime.Now.ToFileTimeUtc();
+        long currentTime = DateTime.Now.ToFileTimeUtc();
         long previousTime = long.Parse(PlayerPrefs.GetString("lastTime","0"));
         // 2 × 600,000,000 = 1,200,000,000 ticks, which is two minutes.
-        long delayMili = delaytime * 600000000;
-        long numDelay = lastime - previousTime;
+        long delayTicks = delaytime * 600000000;
+        long numDelay = currentTime - previousTime;
         
-        if (numDelay > delayMili)
+        if (numDelay > delayTicks)
         {
             // The text always says 3 to match the 3 stars given in HandleShowResult. Change both
             // together.
@@ -507,19 +507,19 @@ public class Shopmanager : MonoBehaviour
         }
         else
         {
-            long delayRemainer = delayMili - numDelay;
-            // Example: with 90 s left, delayRemainer is 900,000,000. numSec is 1 whole minute, and
+            long delayRemainer = delayTicks - numDelay;
+            // Example: with 90 s left, delayRemainer is 900,000,000. numMinute is 1, and
             // the remainder of 300,000,000 ticks gives 30 seconds, so the text reads "01:30".
-            long numSec = delayRemainer / 600000000;
-            long numPoint = (delayRemainer % 600000000);
+            long numMinute = delayRemainer / 600000000;
+            long remainTicks = (delayRemainer % 600000000);
             // Under 10 seconds, a leading zero is added, so 5 seconds shows as "05".
-            if (numPoint < 100000000)
+            if (remainTicks < 100000000)
             {
-                textTime.text = "0" + (numSec) + ":" + "0" + numPoint / 10000000;
+                textTime.text = "0" + (numMinute) + ":" + "0" + remainTicks / 10000000;
             }
             else
             {
-                textTime.text = "0" + (numSec) + ":" + (numPoint / 10000000);
+                textTime.text = "0" + (numMinute) + ":" + (remainTicks / 10000000);
             }
         }
         return false;
