@@ -109,8 +109,8 @@ public class GameManager : MonoBehaviour
             maxRangeStyle = 6;
         }
 
-        // Endless mode forces levelMode to LEVEL_EASY but keeps maxRangeStyle from the stored setting,
-        // since that value was already chosen above.
+        // Endless mode forces levelMode to LEVEL_EASY but keeps maxRangeStyle from the stored
+        // setting, since that value was already chosen above.
         gameMode = PlayerPrefs.GetInt("gameMode", MODE_ENDLESS);
         if (gameMode == MODE_ENDLESS)
         {
